@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class cameraController : MonoBehaviour
+{
+    public bool isLocked;
+    public bool customFollowMode;
+}

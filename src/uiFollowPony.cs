@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class uiFollowPony : MonoBehaviour
+{
+    public void closePressed()
+    {
+        gameObject.SetActive(false);
+    }
+}
