@@ -78,4 +78,81 @@ public abstract class GameTest : IDisposable
     protected static Text Text(GameObject go, int child) => go.transform.GetChild(child).GetComponent<Text>();
 
     protected static SpriteRenderer Renderer(string name, GameObject parent) => Make(name, parent).AddComponent<SpriteRenderer>();
+
+    protected static customRoomController Panel()
+    {
+        customRoomController panel = Make("Custom Panel", null, false).AddComponent<customRoomController>();
+        Make("Mirror", panel.gameObject).AddComponent<uiMirrorGUI>();
+        panel.hairSelectorObject = Make("Hair Selector", panel.gameObject);
+        for (int i = 0; i < 3; i++)
+            Make("Button", panel.hairSelectorObject);
+        Label("Counter", panel.hairSelectorObject);
+        panel.mainGUILayer = Make("Main GUI", null, false);
+        panel.CCP = Make("Picker", panel.gameObject).AddComponent<CUIColorPicker>();
+        Make("Picked", panel.CCP.gameObject).AddComponent<Image>();
+        Make("Camera Rig").AddComponent<cameraController>().isLocked = true;
+        return panel;
+    }
+
+    protected static void Door(string sceneName)
+    {
+        GameObject door = Make("Door");
+        doorTransitionController DTC = door.AddComponent<doorTransitionController>();
+        DTC.sceneName = sceneName;
+        DTC.fadeOutPrefab = FadePrefab();
+        door.AddComponent<mapButtonVolume>().buttonsList = new[] { Make("Go", door) };
+        Make("Selector").AddComponent<uiSelectPonyModule>().buttonPrefab = Host.Prefab(Make("Pony Button"));
+    }
+
+    protected static foodShopController BuildFoodShop()
+    {
+        foodShopController shop = Make("Food Shop").AddComponent<foodShopController>();
+        shop.fadeOutPrefab = FadePrefab();
+        shop.moneyLabel = new[] { Label("Bits", shop.gameObject), Label("Bits", shop.gameObject) };
+        shop.rubyLabel = new[] { Label("Rubies", shop.gameObject), Label("Rubies", shop.gameObject) };
+        shop.uiItemList = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            shop.uiItemList[i] = Make("Item", shop.gameObject);
+            Make("Icon", shop.uiItemList[i]).AddComponent<Image>();
+            for (int j = 0; j < 3; j++)
+                Label("Text", shop.uiItemList[i]);
+        }
+        shop.itemList = new[] { new foodShopController.shopItem { name = "apple", cost = 10 }, new foodShopController.shopItem { name = "carrot", cost = 20 } };
+        return shop;
+    }
+
+    protected static hatShopController BuildHatShop()
+    {
+        hatShopController shop = Make("Hat Shop").AddComponent<hatShopController>();
+        GameObject o = shop.gameObject;
+        shop.fadeOutPrefab = FadePrefab();
+        shop.buyHatButton = Make("Buy", o);
+        shop.hatPrice = Make("Price", o);
+        for (int i = 0; i < 3; i++)
+            Label("Cost", shop.hatPrice);
+        shop.hatPriceIcon = Make("Currency", o).AddComponent<Image>();
+        shop.hatPriceIconList = new[] { new Sprite(), new Sprite() };
+        shop.hatSlots = new Image[3];
+        for (int i = 0; i < 3; i++)
+        {
+            shop.hatSlots[i] = Make("Slot", o).AddComponent<Image>();
+            Make("Selected", shop.hatSlots[i].gameObject);
+        }
+        shop.previousPageButton = Make("Previous", o);
+        shop.nextPageButton = Make("Next", o);
+        shop.mainHairLayer = Renderer("Hair", o);
+        shop.secondHairLayer = Renderer("Hair Back", o);
+        shop.mainBodyLayer = Renderer("Body", o);
+        shop.mainEyesLayer = Renderer("Eyes", o);
+        shop.hatSprite = Renderer("Hat", o);
+        shop.glassSprite = Renderer("Glasses", o);
+        shop.shirtBaseLayer = Renderer("Shirt", o).gameObject;
+        shop.shirtLeftLayer = Renderer("Shirt Left", o).gameObject;
+        shop.shirtRightLayer = Renderer("Shirt Right", o).gameObject;
+        shop.legsBaseLayer = Renderer("Legs", o).gameObject;
+        shop.legsLeftLayer = Renderer("Legs Left", o).gameObject;
+        shop.legsRightLayer = Renderer("Legs Right", o).gameObject;
+        return shop;
+    }
 }

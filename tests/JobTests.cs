@@ -113,21 +113,6 @@ public partial class JobTests : GameTest
         Assert.Equal(0f, GC.SAC.GetComponent<AudioSource>().volume);
     }
 
-    customRoomController Panel()
-    {
-        customRoomController panel = Make("Custom Panel", null, false).AddComponent<customRoomController>();
-        Make("Mirror", panel.gameObject).AddComponent<uiMirrorGUI>();
-        panel.hairSelectorObject = Make("Hair Selector", panel.gameObject);
-        for (int i = 0; i < 3; i++)
-            Make("Button", panel.hairSelectorObject);
-        Label("Counter", panel.hairSelectorObject);
-        panel.mainGUILayer = Make("Main GUI", null, false);
-        panel.CCP = Make("Picker", panel.gameObject).AddComponent<CUIColorPicker>();
-        Make("Picked", panel.CCP.gameObject).AddComponent<Image>();
-        Make("Camera Rig").AddComponent<cameraController>().isLocked = true;
-        return panel;
-    }
-
     [Fact]
     public void PonyCustomisation()
     {
@@ -165,16 +150,6 @@ public partial class JobTests : GameTest
         Assert.Equal(new Color32(255, 255, 0, 255), PC.currentPonyState.ponyHairColor);
         Assert.Equal(1, PC.currentPonyState.currentHair);
         Assert.Equal(new Color(1f, 1f, 0f), PC.armature.hair.GetComponent<SpriteRenderer>().color);
-    }
-
-    void Door(string sceneName)
-    {
-        GameObject door = Make("Door");
-        doorTransitionController DTC = door.AddComponent<doorTransitionController>();
-        DTC.sceneName = sceneName;
-        DTC.fadeOutPrefab = FadePrefab();
-        door.AddComponent<mapButtonVolume>().buttonsList = new[] { Make("Go", door) };
-        Make("Selector").AddComponent<uiSelectPonyModule>().buttonPrefab = Host.Prefab(Make("Pony Button"));
     }
 
     [Fact]
@@ -247,24 +222,6 @@ public partial class JobTests : GameTest
         Assert.Equal(new Vector3(4f, 1f, -10f), Camera.main.transform.position);
     }
 
-    foodShopController BuildFoodShop()
-    {
-        foodShopController shop = Make("Food Shop").AddComponent<foodShopController>();
-        shop.fadeOutPrefab = FadePrefab();
-        shop.moneyLabel = new[] { Label("Bits", shop.gameObject), Label("Bits", shop.gameObject) };
-        shop.rubyLabel = new[] { Label("Rubies", shop.gameObject), Label("Rubies", shop.gameObject) };
-        shop.uiItemList = new GameObject[2];
-        for (int i = 0; i < 2; i++)
-        {
-            shop.uiItemList[i] = Make("Item", shop.gameObject);
-            Make("Icon", shop.uiItemList[i]).AddComponent<Image>();
-            for (int j = 0; j < 3; j++)
-                Label("Text", shop.uiItemList[i]);
-        }
-        shop.itemList = new[] { new foodShopController.shopItem { name = "apple", cost = 10 }, new foodShopController.shopItem { name = "carrot", cost = 20 } };
-        return shop;
-    }
-
     [Fact]
     public void FoodShop()
     {
@@ -286,40 +243,6 @@ public partial class JobTests : GameTest
         shop.closeButton();
         Frames(140);
         Assert.Equal("TestMapStreet", SceneManager.GetActiveScene().name);
-    }
-
-    hatShopController BuildHatShop()
-    {
-        hatShopController shop = Make("Hat Shop").AddComponent<hatShopController>();
-        GameObject o = shop.gameObject;
-        shop.fadeOutPrefab = FadePrefab();
-        shop.buyHatButton = Make("Buy", o);
-        shop.hatPrice = Make("Price", o);
-        for (int i = 0; i < 3; i++)
-            Label("Cost", shop.hatPrice);
-        shop.hatPriceIcon = Make("Currency", o).AddComponent<Image>();
-        shop.hatPriceIconList = new[] { new Sprite(), new Sprite() };
-        shop.hatSlots = new Image[3];
-        for (int i = 0; i < 3; i++)
-        {
-            shop.hatSlots[i] = Make("Slot", o).AddComponent<Image>();
-            Make("Selected", shop.hatSlots[i].gameObject);
-        }
-        shop.previousPageButton = Make("Previous", o);
-        shop.nextPageButton = Make("Next", o);
-        shop.mainHairLayer = Renderer("Hair", o);
-        shop.secondHairLayer = Renderer("Hair Back", o);
-        shop.mainBodyLayer = Renderer("Body", o);
-        shop.mainEyesLayer = Renderer("Eyes", o);
-        shop.hatSprite = Renderer("Hat", o);
-        shop.glassSprite = Renderer("Glasses", o);
-        shop.shirtBaseLayer = Renderer("Shirt", o).gameObject;
-        shop.shirtLeftLayer = Renderer("Shirt Left", o).gameObject;
-        shop.shirtRightLayer = Renderer("Shirt Right", o).gameObject;
-        shop.legsBaseLayer = Renderer("Legs", o).gameObject;
-        shop.legsLeftLayer = Renderer("Legs Left", o).gameObject;
-        shop.legsRightLayer = Renderer("Legs Right", o).gameObject;
-        return shop;
     }
 
     [Fact]
