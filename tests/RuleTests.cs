@@ -33,6 +33,7 @@ public class RuleTests : GameTest
         GC.adC.showVideo();
         Assert.Equal(0, GC.rubiesAmount);
         GC.adC.showVideo(true);
+        Assert.Equal(2, GC.rubiesAmount);
         GC.adC.onRewardedVideoFinished(1, "reward");
         Assert.Equal(2, GC.rubiesAmount);
 
