@@ -186,7 +186,8 @@ public class gameController : MonoBehaviour
     /// </summary>
     public GameObject SpawnPony(GameObject prefab, Vector3 position, Quaternion rotation, bool loadState, bool loadColors, bool isNew, Color32 eyesColor, Color32 bodyColor, Color32 hairColor, bool isArriving, int ponyID, bool atSpawnPoint, string spawnPointName)
     {
-        GameObject pony = Instantiate(prefab, atSpawnPoint ? getSpawnPoint(spawnPointName, position) : position, rotation);
+        Vector3 point = atSpawnPoint ? getSpawnPoint(spawnPointName, position) : position;
+        GameObject pony = Instantiate(prefab, new Vector3(point.x, point.y, position.z), rotation);
         ponyController PC = pony.GetComponent<ponyController>();
         PC.currentPonyState.idValue = ponyID;
         PC.currentPonyState.ponyEyesColor = eyesColor;

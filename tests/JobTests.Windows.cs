@@ -7,7 +7,7 @@ using static Program;
 
 public partial class JobTests
 {
-    livingRoomController PonyRoom()
+    livingRoomController BuildPonyRoom()
     {
         Inventory inventory = Find<Inventory>();
         inventory.itemCatalogue[0].uiSpawnPrefab = Host.Prefab(Make("Apple Toy"));
@@ -33,12 +33,12 @@ public partial class JobTests
     }
 
     [Fact]
-    public void PonyRoomItems()
+    public void PonyRoom()
     {
         PlayerPrefs.SetInt("inventoryItem_1", 2);
         PlayerPrefs.SetInt("inventoryItem_2", 1);
         PlayerPrefs.SetInt("inventoryItem_21", 5);
-        gameController GC = Room(() => PonyRoom());
+        gameController GC = Room(() => BuildPonyRoom());
         livingRoomController room = Find<livingRoomController>();
         Assert.Equal(2, room.itemsByCategory.Count);
         Assert.False(room.contentButtons[2].activeSelf);

@@ -184,7 +184,7 @@ public partial class JobTests : GameTest
     }
 
     [Fact]
-    public void DoorVolumeButton()
+    public void DoorTransitionsByVolumeButton()
     {
         gameController GC = Room(() => Door("TestMapStreet"));
         ponyController PC = NewPony(GC);
@@ -203,7 +203,7 @@ public partial class JobTests : GameTest
     }
 
     [Fact]
-    public void BedAndCameraTransitions()
+    public void DoorTransitionsToBedAndCamera()
     {
         gameController GC = Room(() =>
         {
