@@ -163,7 +163,7 @@ public partial class JobTests
         gameController GC = Room(() =>
         {
             uiController UIC = Find<uiController>();
-            GameObject hud = Program.Make("Layers", Hud);
+            GameObject hud = Make("Layers", Hud);
             UIC.cureShopLayer = Make("Cure Shop", hud, false);
             UIC.inventoryLayer = Make("Inventory", hud, false);
             UIC.giftWindow = Make("Gift", hud, false);
@@ -206,12 +206,11 @@ public partial class JobTests
     [Fact]
     public void DailyReward()
     {
-        uiDailyReward window = null;
         for (int day = 0; day < 3; day++)
         {
             Restart();
-            gameController GC = Room();
-            window = Find<uiDailyReward>();
+            Room();
+            uiDailyReward window = Find<uiDailyReward>();
             Assert.Same(window.slotSpriteList[1], window.slots[day].sprite);
             Assert.Equal(Find<localeLoader>().locale[76 + day], window.textFields[5].text);
             Find<uiController>().DailyShow();
