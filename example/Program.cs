@@ -24,15 +24,19 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-            GameObject target = words.Length > 1 ? GameObject.Find(words[0]) : null;
+            // The object is the longest run of leading words that names an active object.
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            GameObject target = null;
+            int n = words.Length - 1;
+            while (n > 0 && (target = GameObject.Find(string.Join(" ", words, 0, n))) == null)
+                n--;
             if (target == null)
             {
                 Console.WriteLine("no active object for: " + line);
                 continue;
             }
             Console.WriteLine("> " + line);
-            target.SendMessage(words[1], words.Length > 2 ? words[2] : null);
+            target.SendMessage(words[n], n + 1 < words.Length ? string.Join(" ", words, n + 1, words.Length - n - 1) : null);
             Run();
         }
     }
@@ -160,6 +164,7 @@ public static class Program
         GameObject camera = Make("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
+        camera.AddComponent<cameraController>();
         camera.transform.position = new Vector3(0f, 0f, -10f);
         GameObject canvas = Make("Canvas");
         canvas.AddComponent<Canvas>();
@@ -199,6 +204,10 @@ public static class Program
         create.eyesPart = Make("Eyes", create.gameObject).AddComponent<SpriteRenderer>();
         create.confirmButton = Label("Confirm", create.gameObject, "Create for 1000 bits").gameObject;
 
+        UIC.cureEventLayer = Make("Cure Event", hud, false);
+        Label("Text", UIC.cureEventLayer, "Take 10 of each cure plant");
+        BuildCustomisation(UIC, canvas, hud);
+
         uiDailyReward reward = Make("Daily Reward", hud, false).AddComponent<uiDailyReward>();
         UIC.dailyRewardLayer = reward.gameObject;
         reward.textFields = new Text[9];
@@ -211,5 +220,34 @@ public static class Program
 
         GameObject fadeIn = UnityEngine.Object.Instantiate(FadePrefab(), hud.transform, false);
         fadeIn.GetComponent<FadeOutController>().fadeIn = true;
+    }
+
+    /// <summary>The customisation panel, which hides the HUD while open, and its cloth window.</summary>
+    static void BuildCustomisation(uiController UIC, GameObject canvas, GameObject hud)
+    {
+        customRoomController panel = Make("Custom Panel", canvas, false).AddComponent<customRoomController>();
+        UIC.customLayer = panel.gameObject;
+        panel.mainGUILayer = hud;
+        Make("Mirror", panel.gameObject).AddComponent<uiMirrorGUI>();
+        panel.hairSelectorObject = Make("Hair Selector", panel.gameObject);
+        foreach (string button in new[] { "Previous", "Next", "Random" })
+            Make(button, panel.hairSelectorObject);
+        Label("Counter", panel.hairSelectorObject);
+        panel.CCP = Make("Picker", panel.gameObject).AddComponent<CUIColorPicker>();
+        Make("Picked", panel.CCP.gameObject).AddComponent<Image>();
+
+        uiClothSelectionWindow window = Make("Cloth Window", panel.gameObject, false).AddComponent<uiClothSelectionWindow>();
+        UIC.clothSelectionWindow = window.gameObject;
+        window.normalBackground = new Sprite();
+        window.selectedBackground = new Sprite();
+        window.emptySprite = new Sprite();
+        window.buttons = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            window.buttons[i] = Make("Cloth " + i, window.gameObject);
+            Make("Background", window.buttons[i]).AddComponent<Image>();
+            Make("Icon", window.buttons[i]).AddComponent<Image>();
+        }
+        window.buttons[0].transform.GetChild(1).GetComponent<Image>().sprite = window.emptySprite;
     }
 }

@@ -28,10 +28,11 @@ public class audioController : MonoBehaviour {
 
 	public void playSound (AudioClip clip, bool overlap = false, bool loop = false, bool waitForPlaying = false){
 
-		// The first call without a gameController only finds it and drops this sound.
+		// A stale gameController, gone with its scene, is found again; nothing plays without one.
 		if (GC == null) {
 			GC = FindObjectOfType<gameController> ();
-			return;
+			if (GC == null)
+				return;
 		}
 
 		if (GC.soundEnabled == 1) {

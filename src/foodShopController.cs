@@ -118,6 +118,7 @@ public class foodShopController : MonoBehaviour
 
             // Saves right after each purchase.
             inventory.SaveInventory();
+            GC.SaveWorld();
             
             updateCount();
                 

@@ -105,6 +105,9 @@ public class gameController : MonoBehaviour
     void Start()
     {
         LoadPonies();
+        uiSelectPonyModule USPM = FindObjectOfType<uiSelectPonyModule>();
+        if (USPM != null)
+            USPM.updateModule();
 
         if (PlayerPrefs.GetInt("cameraCustomCoords", 0) == 1)
         {
@@ -145,12 +148,12 @@ public class gameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawns this scene's saved ponies; one that came through a door appears at the spawn point
-    /// named after the scene it left.
+    /// Spawns this scene's saved ponies, none in a scene without a layer; one that came through a
+    /// door appears at the spawn point named after the scene it left.
     /// </summary>
     private void LoadPonies()
     {
-        int layer = getCurrentZLayer();
+        int layer = Array.IndexOf(layerScenes, SceneManager.GetActiveScene().name);
         for (int id = 0; id < PlayerPrefs.GetInt("poniesCount", 0); id++)
         {
             if (PlayerPrefs.GetInt(string.Format("ponyLayer_{0}", id), 0) == layer)
@@ -198,6 +201,12 @@ public class gameController : MonoBehaviour
             PC.currentPonyState.load(ponyID);
         if (loadColors)
             PC.currentPonyState.loadColors(ponyID);
+        if (loadState)
+        {
+            hairItem hair = hairList[PC.currentPonyState.currentHair];
+            PC.armature.hair.GetComponent<SpriteRenderer>().sprite = hair.mainLayer;
+            PC.armature.hairBack.GetComponent<SpriteRenderer>().sprite = hair.hasSecondLayer ? hair.secondLayer : null;
+        }
 
         if (isNew)
         {
@@ -247,12 +256,13 @@ public class gameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Wipes every saved value and reloads the world from the empty save.
+    /// Wipes every saved value and reloads the world and the scene from the empty save.
     /// </summary>
     public void ClearSaveData()
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.Save();
         LoadWorld();
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }

@@ -213,6 +213,7 @@ public class livingRoomController : MonoBehaviour {
                 } else {
                     inventory.insertItem(item, inventory.FindItemLID(item));
                 }
+                inventory.SaveInventory();
 
                 // The list is rebuilt so the counts and any removed item are shown at once.
                 changeCategory(currentCategory);

@@ -110,10 +110,13 @@ public class ponyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Tints the pony only; saving the colours is left to the caller.
+    /// Tints the pony and keeps the colours in its state; saving them is left to the caller.
     /// </summary>
     public void setColor(Color32 hair, Color32 body, Color32 eyes)
     {
+        currentPonyState.ponyHairColor = hair;
+        currentPonyState.ponyBodyColor = body;
+        currentPonyState.ponyEyesColor = eyes;
         armature.hair.GetComponent<SpriteRenderer>().color = hair;
         armature.hairBack.GetComponent<SpriteRenderer>().color = hair;
         armature.body.GetComponent<SpriteRenderer>().color = body;
@@ -125,8 +128,27 @@ public class ponyController : MonoBehaviour
         currentPonyState.save(id);
     }
 
+    /// <summary>
+    /// In custom mode a press opens the customisation panel and the cloth window on this pony
+    /// instead of dragging it.
+    /// </summary>
     private void OnMouseDown()
     {
+        if (GC.isCustomPressed)
+        {
+            uiController UIC = FindObjectOfType<uiController>();
+            customRoomController CRC = UIC.customLayer.GetComponent<customRoomController>();
+            CRC.init(this, transform.position.x < Camera.main.transform.position.x);
+            CRC.mainGUILayer.SetActive(false);
+            UIC.customLayer.SetActive(true);
+            UIC.clothSelectionWindow.GetComponent<uiClothSelectionWindow>().PC = this;
+            cameraController CC = FindObjectOfType<cameraController>();
+            if (CC != null)
+            {
+                CC.isLocked = true;
+            }
+            return;
+        }
         GC.draggablePony = gameObject;
     }
 

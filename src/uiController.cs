@@ -358,6 +358,7 @@ public class uiController : MonoBehaviour
 			{
                 dailyRewardLayer.SetActive(false);
 			}
+            cureEventLayer.SetActive(GC.isDailyCureEventCompleted);
         }
 	}
 }

@@ -75,6 +75,7 @@ public class uiCreatePonyWindow : MonoBehaviour
         if (GC.bitsAmount >= 1000)
         {
             GC.bitsAmount -= 1000;
+            GC.SaveWorld();
         }
 		
         UIC.UpdateText("BITS", GC.bitsAmount.ToString());

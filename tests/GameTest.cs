@@ -79,21 +79,6 @@ public abstract class GameTest : IDisposable
 
     protected static SpriteRenderer Renderer(string name, GameObject parent) => Make(name, parent).AddComponent<SpriteRenderer>();
 
-    protected static customRoomController Panel()
-    {
-        customRoomController panel = Make("Custom Panel", null, false).AddComponent<customRoomController>();
-        Make("Mirror", panel.gameObject).AddComponent<uiMirrorGUI>();
-        panel.hairSelectorObject = Make("Hair Selector", panel.gameObject);
-        for (int i = 0; i < 3; i++)
-            Make("Button", panel.hairSelectorObject);
-        Label("Counter", panel.hairSelectorObject);
-        panel.mainGUILayer = Make("Main GUI", null, false);
-        panel.CCP = Make("Picker", panel.gameObject).AddComponent<CUIColorPicker>();
-        Make("Picked", panel.CCP.gameObject).AddComponent<Image>();
-        Make("Camera Rig").AddComponent<cameraController>().isLocked = true;
-        return panel;
-    }
-
     protected static void Door(string sceneName)
     {
         GameObject door = Make("Door");

@@ -12,8 +12,7 @@ public partial class JobTests
         Inventory inventory = Find<Inventory>();
         inventory.itemCatalogue[0].uiSpawnPrefab = Host.Prefab(Make("Apple Toy"));
         inventory.itemCatalogue[1].uiSpawnPrefab = Host.Prefab(Make("Carrot Toy"));
-        ponyTransition visitor = Make("Visitor").AddComponent<ponyTransition>();
-        visitor.currentPonyState.currentHat = 2;
+        Make("Visitor").AddComponent<ponyTransition>();
 
         livingRoomController room = Make("Room").AddComponent<livingRoomController>();
         room.fadeOutPrefab = FadePrefab();
@@ -38,8 +37,13 @@ public partial class JobTests
         PlayerPrefs.SetInt("inventoryItem_1", 2);
         PlayerPrefs.SetInt("inventoryItem_2", 1);
         PlayerPrefs.SetInt("inventoryItem_21", 5);
+        ponyController PC = NewPony(Room());
+        PC.currentPonyState.currentHat = 2;
+        PC.currentPonyState.currentHair = 1;
+        PC.saveState(0);
         gameController GC = Room(() => BuildPonyRoom());
         livingRoomController room = Find<livingRoomController>();
+        Assert.Same(room.hatButtonSprites[0], room.hatButton.sprite);
         Assert.Equal(2, room.itemsByCategory.Count);
         Assert.False(room.contentButtons[2].activeSelf);
         room.changeCategory(1);
@@ -66,6 +70,11 @@ public partial class JobTests
         Frames(140);
         Assert.True(room == null);
         Assert.Equal("LeftLivingRoom", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, Find<Inventory>().FindItem("apple").amount);
+        PC = Find<ponyController>();
+        Assert.Equal(1, PC.currentPonyState.currentHair);
+        Assert.Equal(-1, PC.currentPonyState.currentHat);
+        Assert.Equal(new Color32(0, 0, 255, 255), PC.currentPonyState.ponyHairColor);
     }
 
     [Fact]
@@ -88,24 +97,12 @@ public partial class JobTests
     public void ClothWindow()
     {
         PlayerPrefs.SetInt("clothState_1", 1);
-        uiClothSelectionWindow window = null;
-        gameController GC = Room(() =>
-        {
-            window = Make("Cloth Window", Hud, false).AddComponent<uiClothSelectionWindow>();
-            window.normalBackground = new Sprite();
-            window.selectedBackground = new Sprite();
-            window.emptySprite = new Sprite();
-            window.buttons = new GameObject[3];
-            for (int i = 0; i < 3; i++)
-            {
-                window.buttons[i] = Make("Button", window.gameObject);
-                Make("Background", window.buttons[i]).AddComponent<Image>();
-                Make("Icon", window.buttons[i]).AddComponent<Image>();
-            }
-            window.buttons[0].transform.GetChild(1).GetComponent<Image>().sprite = window.emptySprite;
-        });
-        window.PC = NewPony(GC);
-        window.PC.currentPonyState.currentCloth = 1;
+        gameController GC = Room();
+        ponyController PC = NewPony(GC);
+        PC.currentPonyState.currentCloth = 1;
+        uiClothSelectionWindow window = Find<uiController>().clothSelectionWindow.GetComponent<uiClothSelectionWindow>();
+        Find<uiController>().customPressed();
+        PC.gameObject.SendMessage("OnMouseDown");
         window.gameObject.SetActive(true);
         Image icon = window.buttons[1].transform.GetChild(1).GetComponent<Image>();
         Assert.Same(GC.clothList[1].icon, icon.sprite);
@@ -123,6 +120,7 @@ public partial class JobTests
     public void Reset()
     {
         PlayerPrefs.SetInt("bitsAmount", 500);
+        PlayerPrefs.SetInt("inventoryItem_21", 5);
         GameObject settings = null;
         Func<string, uiConfirmWindow> window = name =>
         {
@@ -132,6 +130,7 @@ public partial class JobTests
             return confirm;
         };
         gameController GC = Room(() => settings = Make("Settings", Hud, false));
+        NewPony(GC);
         Find<uiController>().DailyShow();
         Assert.False(GC.isDailyRewardShowed);
 
@@ -155,6 +154,13 @@ public partial class JobTests
         Assert.False(PlayerPrefs.HasKey("bitsAmount"));
         Assert.Equal(0, GC.bitsAmount);
         Assert.True(GC.isDailyRewardShowed);
+
+        Frames(2);
+        Assert.Equal("0", Find<uiController>().labels[0].text.GetComponent<Text>().text);
+        Find<uiController>().CureEventShow();
+        Assert.Equal(10, PlayerPrefs.GetInt("inventoryItem_21"));
+        Assert.Equal(0, NewPony(Find<gameController>()).currentPonyState.idValue);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ponyController>());
     }
 
     [Fact]
@@ -175,9 +181,9 @@ public partial class JobTests
             UIC.zoomOutButton = Make("Zoom Out", hud, false);
             UIC.customButtons = new[] { Make("Wall", hud, false).AddComponent<Button>() };
             Make("Wall Tools", Make("Custom Buttons Group", hud), false);
-            Make("Camera Rig").AddComponent<cameraController>().customFollowMode = true;
         });
         uiController UIC = Find<uiController>();
+        Find<cameraController>().customFollowMode = true;
         Assert.Equal("0", UIC.labels[0].text.GetComponent<Text>().text);
         foreach (string press in new[] { "cureShopPressed", "InventoryPressed", "createPonyPressed", "giftWindowPressed", "showRateWindow", "mapButtonPressed", "pauseButtonPressed", "statsButtonPressed", "zoomMenuPressed" })
             UIC.gameObject.SendMessage(press);
@@ -229,13 +235,19 @@ public partial class JobTests
     [Fact]
     public void CurePlantEvent()
     {
-        gameController GC = Room(() => Find<uiController>().cureEventLayer = Make("Cure Event", Hud));
+        Room();
+        Assert.True(Find<uiController>().cureEventLayer.activeSelf);
         Find<uiController>().CureEventShow();
         for (int id = 21; id <= 27; id++)
             Assert.Equal(10, PlayerPrefs.GetInt("inventoryItem_" + id));
         Assert.Equal(10, Find<Inventory>().FindItem("herb27").amount);
         Assert.False(Find<uiController>().cureEventLayer.activeSelf);
-        Assert.Equal(1, PlayerPrefs.GetInt("isClosed_1"));
+
+        Room();
+        Assert.False(Find<uiController>().cureEventLayer.activeSelf);
+        PlayerPrefs.SetString("lastRewardDay", "2000-01-01");
+        Room();
+        Assert.True(Find<uiController>().cureEventLayer.activeSelf);
     }
 
     [Fact]
@@ -264,6 +276,9 @@ public partial class JobTests
         Assert.False(window.confirmButton.activeSelf);
         window.cancelPressed();
         Assert.False(window.gameObject.activeSelf);
+
+        Restart();
+        Assert.Equal(500, Room().bitsAmount);
     }
 
     [Fact]

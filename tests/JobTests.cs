@@ -89,6 +89,7 @@ public partial class JobTests : GameTest
     public void SoundAndMusic()
     {
         AudioClip bell = new AudioClip();
+        Room();
         gameController GC = Room(() =>
         {
             audioList list = Make("Samples").AddComponent<audioList>();
@@ -116,11 +117,17 @@ public partial class JobTests : GameTest
     [Fact]
     public void PonyCustomisation()
     {
-        customRoomController panel = null;
-        gameController GC = Room(() => panel = Panel());
-        ponyController PC = NewPony(GC);
-        panel.init(PC, true);
-        panel.gameObject.SetActive(true);
+        gameController GC = Room();
+        ponyController PC = NewPony(GC), other = NewPony(GC);
+        PC.transform.position = new Vector3(-2f, 0f, 0f);
+        PC.gameObject.SendMessage("OnMouseDown");
+        Assert.Same(PC.gameObject, GC.draggablePony);
+        PC.gameObject.SendMessage("OnMouseUp");
+        Find<uiController>().customPressed();
+        PC.gameObject.SendMessage("OnMouseDown");
+        customRoomController panel = Find<customRoomController>();
+        Assert.True(Find<cameraController>().isLocked && GC.draggablePony == null);
+        Assert.False(panel.mainGUILayer.activeSelf);
         Assert.Equal(-1f, panel.transform.GetChild(0).localScale.x);
         Assert.Equal((Color)PC.currentPonyState.ponyEyesColor, panel.CCP.Color);
 
@@ -145,10 +152,21 @@ public partial class JobTests : GameTest
         Assert.True(panel.mainGUILayer.activeSelf);
         Assert.False(panel.gameObject.activeSelf);
 
+        other.gameObject.SendMessage("OnMouseDown");
+        Assert.Equal(1f, panel.transform.GetChild(0).localScale.x);
+        Assert.Equal(1, panel.currentPonyID);
+        panel.confirmClick();
+        PC.gameObject.SendMessage("OnMouseDown");
+        panel.setMode(1);
+        Assert.Equal(new Color(1f, 1f, 0f), panel.CCP.Color);
+        Assert.Equal("2/2", counter.text);
+
         Restart();
-        PC = Room(() => panel = Panel()).poniesList[0].GetComponent<ponyController>();
+        GC = Room();
+        PC = GC.poniesList[0].GetComponent<ponyController>();
         Assert.Equal(new Color32(255, 255, 0, 255), PC.currentPonyState.ponyHairColor);
         Assert.Equal(1, PC.currentPonyState.currentHair);
+        Assert.Same(GC.hairList[1].secondLayer, PC.armature.hairBack.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(new Color(1f, 1f, 0f), PC.armature.hair.GetComponent<SpriteRenderer>().color);
     }
 
@@ -177,9 +195,11 @@ public partial class JobTests : GameTest
             Game();
             Make("Spawn").AddComponent<doorSpawnPoint>().name = "LeftLivingRoom";
             GameObject.Find("Spawn").transform.position = new Vector3(7f, 2f, 0f);
+            Door("TestMapHospital");
         };
         Load("TestMapStreet");
         Assert.Equal(7f, Find<ponyController>().transform.position.x);
+        Assert.Equal(1, Find<uiSelectPonyModule>().transform.childCount);
         Assert.Equal(0, PlayerPrefs.GetInt("ponyDSPEnabled0"));
     }
 
@@ -240,9 +260,11 @@ public partial class JobTests : GameTest
         Assert.Equal(5, GC.bitsAmount);
         Assert.Equal(0, PlayerPrefs.GetInt("inventoryItem_2"));
 
+        scenes["TestMapStreet"] = () => Game();
         shop.closeButton();
         Frames(140);
         Assert.Equal("TestMapStreet", SceneManager.GetActiveScene().name);
+        Assert.Equal(5, Find<gameController>().bitsAmount);
     }
 
     [Fact]

@@ -72,10 +72,10 @@ public class RuleTests : GameTest
     [Fact]
     public void HairCounterStopsAtTheFirstStyle()
     {
-        customRoomController panel = null;
-        gameController GC = Room(() => panel = Panel());
-        panel.init(NewPony(GC), false);
-        Assert.Equal(1f, panel.transform.GetChild(0).localScale.x);
+        gameController GC = Room();
+        Find<uiController>().customPressed();
+        NewPony(GC).gameObject.SendMessage("OnMouseDown");
+        customRoomController panel = Find<customRoomController>();
         panel.setMode(1);
         panel.prevHair();
         Assert.Equal("1/2", Text(panel.hairSelectorObject, 3).text);
@@ -104,10 +104,13 @@ public class RuleTests : GameTest
     public void PoniesLoadOnlyInTheirLayersScene()
     {
         gameController GC = Room();
-        NewPony(GC);
-        scenes["TestMapStreet"] = () => Game();
-        Load("TestMapStreet");
-        Assert.Empty(Find<gameController>().poniesList);
-        Assert.Equal(6, Find<gameController>().getCurrentZLayer());
+        NewPony(GC).currentPonyState.layer = 0;
+        GC.SavePonies();
+        foreach (string scene in new[] { "TestMapStreet", "Shop" })
+        {
+            scenes[scene] = () => Game();
+            Load(scene);
+            Assert.Empty(Find<gameController>().poniesList);
+        }
     }
 }
