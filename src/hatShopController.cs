@@ -248,6 +248,10 @@ public class hatShopController : MonoBehaviour {
 
         nextPageButton.SetActive(true);
 
+        // A new page clears the selection, so buy never takes an item that wasn't previewed.
+        selectedHatID = -1;
+        hideSelectors();
+
         updateIcons();
     }
 
@@ -295,6 +299,9 @@ public class hatShopController : MonoBehaviour {
 
             previousPageButton.SetActive(true);
         }
+
+        selectedHatID = -1;
+        hideSelectors();
 
         updateIcons();
     }
@@ -628,12 +635,15 @@ public class hatShopController : MonoBehaviour {
     //This function will behave differently depending on the category we change to. Also updates icons in the list for the selector squares.
     public void selectCategory(int newCategory) {
 
-        // Switching category resets to page 0 and selects slot 0, so the price panel always
-        // reflects an item from the new list.
+        // Switching category resets to page 0, with its page buttons, and selects slot 0, so the
+        // price panel always reflects an item from the new list.
         currentCategory = newCategory;
 
         hatPage = 0;
         selectedHatID = 0;
+
+        previousPageButton.SetActive(false);
+        nextPageButton.SetActive(true);
 
         // selectHat runs before updateIcons, so it indexes the new list at page 0 while the icons
         // still show the old one.

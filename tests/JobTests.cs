@@ -286,11 +286,18 @@ public partial class JobTests : GameTest
         Assert.False(shop.hatSlots[1].gameObject.activeSelf);
         shop.selectHat(0);
         Assert.Same(shop.hatPriceIconList[1], shop.hatPriceIcon.sprite);
+        shop.previousPage();
+        shop.buyHat();
+        Assert.Equal(400, GC.bitsAmount);
 
         shop.selectCategory(1);
         Assert.True(shop.shirtBaseLayer.activeSelf);
         shop.buyHat();
         Assert.Equal(300, GC.bitsAmount);
+        shop.nextPage();
+        shop.selectCategory(0);
+        Assert.True(shop.nextPageButton.activeSelf);
+        Assert.False(shop.previousPageButton.activeSelf);
 
         Restart();
         Room(() => BuildHatShop());
