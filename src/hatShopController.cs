@@ -267,9 +267,9 @@ public class hatShopController : MonoBehaviour {
 
             // With integer division, (Length - 1) / 3 is the last page index: 7 items give pages
             // 0..2, and 6 items give 0..1. An empty list gives -1 / 3 = 0, so hatPage stays at 0.
-            hatPage = Mathf.Min((int)Mathf.Floor((GC.hatList.Length - 1) / 3), ++hatPage);
+            hatPage = Mathf.Min((GC.hatList.Length - 1) / 3, ++hatPage);
 
-            if (hatPage == (int)Mathf.Floor((GC.hatList.Length - 1) / 3)) {
+            if (hatPage == (GC.hatList.Length - 1) / 3) {
 
                 nextPageButton.SetActive(false);
             }
@@ -278,9 +278,9 @@ public class hatShopController : MonoBehaviour {
 
         } else if (currentCategory == 1) {
 
-            hatPage = Mathf.Min((int)Mathf.Floor((GC.clothList.Length - 1) / 3), ++hatPage);
+            hatPage = Mathf.Min((GC.clothList.Length - 1) / 3, ++hatPage);
 
-            if (hatPage == (int)Mathf.Floor((GC.clothList.Length - 1) / 3)) {
+            if (hatPage == (GC.clothList.Length - 1) / 3) {
 
                 nextPageButton.SetActive(false);
             }
@@ -290,9 +290,9 @@ public class hatShopController : MonoBehaviour {
 
         else if (currentCategory == 2) {
 
-            hatPage = Mathf.Min((int)Mathf.Floor((GC.glassesList.Length - 1) / 3), ++hatPage);
+            hatPage = Mathf.Min((GC.glassesList.Length - 1) / 3, ++hatPage);
 
-            if (hatPage == (int)Mathf.Floor((GC.glassesList.Length - 1) / 3)) {
+            if (hatPage == (GC.glassesList.Length - 1) / 3) {
 
                 nextPageButton.SetActive(false);
             }
