@@ -73,8 +73,8 @@ public class uiController : MonoBehaviour
 
         if (GC != null)
         {
-            UpdateText("BITS", GC.GetComponent<gameController>().bitsAmount.ToString());
-            UpdateText("RUBY", GC.GetComponent<gameController>().rubiesAmount.ToString());
+            UpdateText("BITS", GC.bitsAmount.ToString());
+            UpdateText("RUBY", GC.rubiesAmount.ToString());
         }
 		
 		// Скрываем кнопку кастомизации на картах
@@ -230,7 +230,7 @@ public class uiController : MonoBehaviour
 			GC.bitsAmount += 500;
 		}
 
-        UpdateText("BITS", GC.GetComponent<gameController>().bitsAmount.ToString());
+        UpdateText("BITS", GC.bitsAmount.ToString());
         // Progress is saved before the streak advances.
         GC.SaveWorld();
         GC.isDailyRewardShowed = false;
@@ -238,7 +238,7 @@ public class uiController : MonoBehaviour
         // Streak is capped at 3, so every claim after the third keeps giving 500.
         loginDays = Mathf.Min(loginDays + 1, 3);
         PlayerPrefs.SetInt("loginDays_0", loginDays);
-        PlayerPrefs.SetInt(string.Format("isClosed_0"), 1);
+        PlayerPrefs.SetInt("isClosed_0", 1);
         PlayerPrefs.Save();
     }
 
@@ -261,7 +261,7 @@ public class uiController : MonoBehaviour
 			inventory.AddGroup(27, 10);
 			inventory.SaveInventory();
 
-			PlayerPrefs.SetInt(string.Format("isClosed_1"), 1);
+			PlayerPrefs.SetInt("isClosed_1", 1);
 			PlayerPrefs.Save();
 
 			cureEventLayer.SetActive(false);
