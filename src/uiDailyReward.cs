@@ -18,7 +18,7 @@ public class uiDailyReward : MonoBehaviour
         {
             // Login day is 1–3 and indexes slots and texts as index-1; a stored 0 or a value above
             // the slot count is out of range.
-            int index = PlayerPrefs.GetInt(string.Format("loginDays_0"), 1);
+            int index = PlayerPrefs.GetInt("loginDays_0", 1);
 			
 			for (int i = 0; i < slots.Length; i++)
 			{
@@ -42,7 +42,7 @@ public class uiDailyReward : MonoBehaviour
 		
 		if (LL != null)
 		{
-			int index = PlayerPrefs.GetInt(string.Format("loginDays_0"), 1);
+			int index = PlayerPrefs.GetInt("loginDays_0", 1);
 			
 			textFields[0].text = LL.locale[85];
 			textFields[1].text = LL.locale[86];
