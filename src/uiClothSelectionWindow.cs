@@ -41,18 +41,18 @@ public class uiClothSelectionWindow : MonoBehaviour
 		buttons[0].transform.GetChild(1).gameObject.SetActive(true);
 		buttons[0].SetActive(true);
 
-		int num = 0;
+		int ownedCount = 0;
 		for (int i = 0; i < GC.clothList.Length; i++)
 		{
 			// A cloth counts as owned only when its saved flag is exactly 1.
 			if (PlayerPrefs.GetInt(string.Format("clothState_{0}", i), 0) == 1) 
 			{
-				buttons[num + 1].transform.GetChild(0).GetComponent<Image>().sprite = (i == PC.currentPonyState.currentCloth) ? selectedBackground : normalBackground;
-				buttons[num + 1].transform.GetChild(1).GetComponent<Image>().sprite = GC.clothList[i].icon;
+				buttons[ownedCount + 1].transform.GetChild(0).GetComponent<Image>().sprite = (i == PC.currentPonyState.currentCloth) ? selectedBackground : normalBackground;
+				buttons[ownedCount + 1].transform.GetChild(1).GetComponent<Image>().sprite = GC.clothList[i].icon;
 				
-				buttons[num + 1].transform.GetChild(1).gameObject.SetActive(true);
-				buttons[num + 1].SetActive(true);
-				num++;
+				buttons[ownedCount + 1].transform.GetChild(1).gameObject.SetActive(true);
+				buttons[ownedCount + 1].SetActive(true);
+				ownedCount++;
 			}
 		}
 	}
