@@ -9,13 +9,13 @@ public class loading : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		int gdprVar = PlayerPrefs.GetInt ("result_gdpr", 0);
+		int gdprResult = PlayerPrefs.GetInt ("result_gdpr", 0);
 		bool finishedGDPR = false;
 
 
 
 		// A missing key and a stored 0 both count as unanswered.
-		if (gdprVar != 0) {
+		if (gdprResult != 0) {
 			finishedGDPR = true;
 		}
 
