@@ -50,7 +50,7 @@ IPermissionGrantedListener{
 
 		Appodeal.setSmartBanners (false);
 		Appodeal.setTabletBanners (false);
-		Appodeal.initialize (appKey, Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO | Appodeal.BANNER, isGDPRActive == 1 ? true : false);
+		Appodeal.initialize (appKey, Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO | Appodeal.BANNER, isGDPRActive == 1);
 
 		Appodeal.setRewardedVideoCallbacks (this);
 		Appodeal.setInterstitialCallbacks(this);
