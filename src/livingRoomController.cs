@@ -198,8 +198,8 @@ public class livingRoomController : MonoBehaviour {
             if (item.amount > 0) {
 
                 var mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                // Multiplying by 0 puts the spawned object on z = 0 instead of the camera's z.
-                mousePos.z *= 0;
+                // Puts the spawned object on z = 0 instead of the camera's z.
+                mousePos.z = 0;
 
                 GC.uiObjectInstance = Instantiate(button.spawnPrefab, mousePos, Quaternion.identity);
 
