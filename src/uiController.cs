@@ -81,7 +81,7 @@ public class uiController : MonoBehaviour
 		bool isShopScene = (SceneManager.GetActiveScene().name == "TestMapBarbershop" 
 		|| SceneManager.GetActiveScene().name == "TestMapStreet" 
 		|| SceneManager.GetActiveScene().name == "TestMapBeach");
-		mainCustomButton.gameObject.SetActive((!isShopScene));
+		mainCustomButton.gameObject.SetActive(!isShopScene);
 	}
 	
 	/// <summary>
@@ -129,7 +129,7 @@ public class uiController : MonoBehaviour
 	{
         GC.SAC.playButtonSound();
         // Toggles the customization flag, and the custom buttons follow its new value.
-        GC.isCustomPressed = (!GC.isCustomPressed);
+        GC.isCustomPressed = !GC.isCustomPressed;
 		
         for (int i = 0; i < customButtons.Length; i++)
         {

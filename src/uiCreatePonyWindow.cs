@@ -95,6 +95,6 @@ public class uiCreatePonyWindow : MonoBehaviour
 	{
 		// Needs GC to be set already, which OnEnable does; the button shows only while bits are at
 		// least 1000.
-		confirmButton.SetActive((GC.bitsAmount >= 1000));
+		confirmButton.SetActive(GC.bitsAmount >= 1000);
     }
 }
