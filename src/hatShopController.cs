@@ -651,7 +651,7 @@ public class hatShopController : MonoBehaviour {
         updateIcons();
     }
 
-    //This function triggers when the back button is pressed and switches to the title scene.
+    //This function triggers when the back button is pressed and switches to the street scene.
     public void exitClick() {
 
         //We need to instantiate the transition prefab, set that we are leaving to a certain scene and trigger it.
